@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Shoot.AI.Prediction;
 
 /// <summary>
 /// Replays an opponent's recorded game. Random is seeded with the opponent's seed so targets and
@@ -97,6 +95,7 @@ public class AcceptChallengeMode : MonoBehaviour, IGameMode
         GameManager.Instance.gameInfo.startTime = Time.time;
 
         EventManager.RaiseOnGenerateBall();
+        InputManager.instance.EnableInput();
         StartTimer();
     }
 
@@ -232,8 +231,8 @@ public class AcceptChallengeMode : MonoBehaviour, IGameMode
 
         ScoreManager.Instance.OnReset();
 
-        TargetGenerator.instance.DestroyLastTarget();
-        TargetGenerator.instance.GenerateRandomTarget();
+        TargetGenerator.instance.RemoveHitTarget();
+        TargetGenerator.instance.GenerateTargets();
 
         ObstacleGenerator.instance.DestroyObstacle();
         ObstacleGenerator.instance.GenerateObstacle();

@@ -45,6 +45,7 @@ public class ArcadeMode : MonoBehaviour, IGameMode
 		UIManager.Instance.gamePlayView.SetRemainingTry(maxChance.ToString());
 
 
+		InputManager.instance.EnableInput();
 		EventManager.RaiseOnGenerateBall();
     }
 

@@ -93,6 +93,7 @@ public class ChallengeMode : MonoBehaviour, IGameMode
 		GameManager.Instance.gameInfo.startTime = Time.time;
 
 
+		InputManager.instance.EnableInput();
 		EventManager.RaiseOnGenerateBall();
 		StartCoroutine(CheckForChellengeStatus());
 	}

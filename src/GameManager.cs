@@ -17,6 +17,14 @@ public class GameManager : MonoBehaviour
 
     [Header("Concrete GameMode")]
     public NewChallengeMode newChallengeMode;
+    public AcceptChallengeMode acceptChallengeMode;
+    public ChallengeMode challengeMode;
+    public ArcadeMode arcadeMode;
+    public TimeAttackMode timeAttackMode;
+    public NotMissMode notMissMode;
+    public PracticeMode practiceMode;
+    public GoalKeeperMode goalKeeperMode;
+    public MissionMode missionMode;
 
     [Header("ForPlay Anim")]
     public ForPlayAnimation forPlayAnimation;
@@ -462,7 +470,7 @@ public class GameManager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Only NEW_CHALLENGE assigns gameMode. For any other mode the previous value stays, and a null
+    /// MULTI_PLAYER and MINI_GAME have no mode class; for them the previous value stays, and a null
     /// gameMode throws when it is activated below.
     /// </summary>
     void SetMode()
@@ -471,6 +479,30 @@ public class GameManager : MonoBehaviour
         {
             case GameMode.NEW_CHALLENGE:
                 gameMode = newChallengeMode;
+                break;
+            case GameMode.ACCEPT_CHALLENGE:
+                gameMode = acceptChallengeMode;
+                break;
+            case GameMode.CHALLENGE:
+                gameMode = challengeMode;
+                break;
+            case GameMode.ARCADE:
+                gameMode = arcadeMode;
+                break;
+            case GameMode.TIME_ATTACK:
+                gameMode = timeAttackMode;
+                break;
+            case GameMode.NOT_MISS:
+                gameMode = notMissMode;
+                break;
+            case GameMode.PRACTICE:
+                gameMode = practiceMode;
+                break;
+            case GameMode.GOALKEEPER:
+                gameMode = goalKeeperMode;
+                break;
+            case GameMode.MISSION:
+                gameMode = missionMode;
                 break;
             default:
                 break;

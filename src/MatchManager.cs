@@ -13,6 +13,16 @@ public class MatchManager : MonoBehaviour
         Instance = this;
     }
 
+    private void OnEnable()
+    {
+        EventManager.onGameStart += EventManager_OnGameStart;
+    }
+
+    private void OnDisable()
+    {
+        EventManager.onGameStart -= EventManager_OnGameStart;
+    }
+
     /// <summary>
     /// Indexes 1 to 5 are applied as they are. Anything else draws a Skillz difficulty, which is
     /// then stored and reused on later starts.

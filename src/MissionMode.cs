@@ -154,6 +154,7 @@ public class MissionMode : MonoBehaviour, IGameMode
 		}
 
 
+		InputManager.instance.EnableInput();
 		EventManager.RaiseOnGenerateBall();
 	}
 
@@ -187,9 +188,9 @@ public class MissionMode : MonoBehaviour, IGameMode
 				OnMissionFail(1);
 			}
 		}
-		else if(CurrentMission.winCondition.comparision == Comparision.ATLEAST)
+		else if(CurrentMission.winCondition.comparision == Comparision.GRATER_OR_EQUAL)
 		{
-			// ATLEAST succeeds at value or above and never fails here.
+			// GRATER_OR_EQUAL succeeds at value or above and never fails here.
 			if (value >= CurrentMission.winCondition.value)
 			{
 				OnMissionSuccess(1);

@@ -37,6 +37,7 @@ public class NotMissMode : MonoBehaviour, IGameMode
         GameManager.Instance.gameInfo.startTime = Time.time;
         UIManager.Instance.gamePlayView.ShowUI(GameMode.NOT_MISS);
         UIManager.Instance.gamePlayView.SetScore(GameManager.Instance.gameInfo.score.ToString());
+        InputManager.instance.EnableInput();
         EventManager.RaiseOnGenerateBall();
     }
 

@@ -38,6 +38,7 @@ public class PracticeMode : MonoBehaviour, IGameMode
         UIManager.Instance.gamePlayView.ShowUI(GameMode.PRACTICE);
         UIManager.Instance.gamePlayView.SetScore(GameManager.Instance.gameInfo.score.ToString());
         UIManager.Instance.gamePlayView.SetRemainingTry(maxChance.ToString());
+        InputManager.instance.EnableInput();
         EventManager.RaiseOnGenerateBall();
     }
 

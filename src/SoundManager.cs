@@ -253,7 +253,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void OnBoolValueChange_IsMusicOn(bool value)
     {
-        if (GameManager.Instance.gameState == GameState.GAME_MODE)
+        if (GameManager.Instance.gameState == GameState.NONE)
         {
             if (value)
                 PlayUIMusic();

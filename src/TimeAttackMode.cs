@@ -51,6 +51,7 @@ public class TimeAttackMode : MonoBehaviour, IGameMode
         UIManager.Instance.gamePlayView.SetScore(GameManager.Instance.gameInfo.score.ToString());
         // The timer reads startTime, so startTime must be set before this line.
         StartCoroutine(StartTimer());
+        InputManager.instance.EnableInput();
         EventManager.RaiseOnGenerateBall();
     }
 

@@ -1,0 +1,14 @@
+// Stand-in of the Unity engine: Analytics. An event is logged, not sent.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+    public static class Analytics
+    {
+        public static void CustomEvent(string customEventName) => Debug.Log("Analytics: " + customEventName);
+
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) =>
+            Debug.Log("Analytics: " + customEventName + " " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)));
+    }
+}
