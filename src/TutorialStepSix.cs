@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using CameraFunctions;
 
 /// <summary>
 /// Final shooting step. Goals on the stationary or corner target build a streak. Once the streak

@@ -51,6 +51,16 @@ namespace UnityEngine
             return (T)map[original];
         }
 
+        /// <summary>Every loaded component of the type on an object active in the hierarchy.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject gameObject in EngineHost.objects.ToArray())
+                if (gameObject.activeInHierarchy)
+                    found.AddRange(gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
+
         /// <summary>Destroys the object at the end of this frame, or t seconds from now.</summary>
         public static void Destroy(Object obj, float t = 0f)
         {

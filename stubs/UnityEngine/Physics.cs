@@ -93,10 +93,8 @@ namespace UnityEngine
             float along = Vector3.Dot(toCenter, ray.direction);
             float squared = WorldRadius * WorldRadius - (toCenter.sqrMagnitude - along * along);
             distance = along - Mathf.Sqrt(Mathf.Max(squared, 0f));
-            if (distance < 0f)
-                distance = 0f;
             normal = (ray.GetPoint(distance) - WorldCenter).normalized;
-            return squared >= 0f && along + Mathf.Sqrt(Mathf.Max(squared, 0f)) >= 0f;
+            return squared >= 0f && distance >= 0f;
         }
     }
 
@@ -148,7 +146,7 @@ namespace UnityEngine
                 far = Mathf.Min(far, t2);
             }
             distance = near;
-            return near <= far;
+            return near <= far && near > 0f;
         }
     }
 
@@ -189,7 +187,7 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
-        /// <summary>The nearest collider on the mask's layers within maxDistance; triggers are hit too.</summary>
+        /// <summary>The nearest collider on the mask's layers within maxDistance; triggers are hit too, those around the origin not.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);

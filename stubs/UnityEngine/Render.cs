@@ -76,6 +76,8 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
     }
 
     public class LineRenderer : Renderer
