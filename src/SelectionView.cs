@@ -333,8 +333,8 @@ public class SelectionView : MonoBehaviour
         }
         else
         {
-            goBuy.SetActive(false);
-            DataManager.Instance.SelectedBallID = ballTextureIndex;
+            goBuy.SetActive(true);
+            textBuyValue.text = ballInfo.buyValue.ToString();
         }
 
         SetButtonForBall();
@@ -359,9 +359,8 @@ public class SelectionView : MonoBehaviour
         }
         else
         {
-            goBuy.SetActive(false);
-
-            DataManager.Instance.SelectedBallID = ballTextureIndex;
+            goBuy.SetActive(true);
+            textBuyValue.text = ballInfo.buyValue.ToString();
         }
 
         SetButtonForBall();

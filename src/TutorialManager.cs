@@ -25,6 +25,16 @@ public class TutorialManager : MonoBehaviour
         CheckForTutorial();
     }
 
+    void OnEnable()
+    {
+        EventManager.onBallGeneratedTutorial += ResetStep;
+    }
+
+    void OnDisable()
+    {
+        EventManager.onBallGeneratedTutorial -= ResetStep;
+    }
+
     public void StartTutorial()
     {
         tutorialScore = 0;

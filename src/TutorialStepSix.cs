@@ -408,8 +408,6 @@ public class TutorialStepSix : BaseTutorialStep
             int region = hitTarget.GetTargetHitRegion();
 
             FXManager.Instance.ShowScoreTextFX("+" + scoreInInt, goalPosition, region);
-
-            StartCoroutine(WaitAndCall(2f, ResetStep));
         }
         else if(int.TryParse(score, out scoreInInt) && scoreInInt > 0)
         {
@@ -421,8 +419,6 @@ public class TutorialStepSix : BaseTutorialStep
             int region = hitTarget.GetTargetHitRegion();
 
             FXManager.Instance.ShowScoreTextFX("+" + score, goalPosition, region);
-
-            StartCoroutine(WaitAndCall(2f, ResetStep));
         }
     }
 
