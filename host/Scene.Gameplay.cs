@@ -108,7 +108,9 @@ namespace Host
             rings.pointRingPrefab = Prefab("PointRing").AddComponent<PointRing>();
             rings.pointRingPrefab.tag = "PointRing";
             rings.pointRingPrefab.gameObject.AddComponent<MeshRenderer>();
-            rings.pointRingPrefab.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            SphereCollider hoop = rings.pointRingPrefab.gameObject.AddComponent<SphereCollider>();
+            hoop.radius = 1f;
+            hoop.isTrigger = true;
             rings.pointRingPrefab.srShadow = Child("Shadow", rings.pointRingPrefab.transform).AddComponent<SpriteRenderer>();
             rings.pointRingPrefab.maskGround = 1;
             rings.xRangePosOfPointRing = new Vector2(-1f, 1f);

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Host;
+using UnityEngine;
+
+/// <summary>
+/// Each test gets a new engine and a new scene, driven through the host's own command runner.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly CommandRunner runner = new CommandRunner();
+
+    /// <summary>A later launch (tutorial done) unless the test asks for the first.</summary>
+    protected GameTest(bool firstLaunch = false)
+    {
+        EngineHost.Reset();
+        if (!firstLaunch)
+            PlayerPrefs.SetInt("TutorialState", 1);
+        runner.Start();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+    }
+
+    protected List<string> Run(params string[] commands)
+    {
+        List<string> output = new List<string>();
+        foreach (string command in commands)
+            output.AddRange(runner.Run(command));
+        return output;
+    }
+
+    /// <summary>The screen point of a world position, as the host's screen command prints it.</summary>
+    protected static string ScreenPoint(Vector3 world)
+    {
+        Vector3 point = Camera.main.WorldToScreenPoint(world);
+        return string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", point.x, point.y);
+    }
+
+    /// <summary>Swipes from the current ball to the world point, then lets the shot play out.</summary>
+    protected void ShootAt(Vector3 world, float swipeSeconds = 0.3f, float waitSeconds = 2f)
+    {
+        Vector3 ball = FootballShooter.Instance.currentFootball.transform.position;
+        Run("swipe " + ScreenPoint(ball) + " " + ScreenPoint(world) + " " + swipeSeconds.ToString(CultureInfo.InvariantCulture),
+            "wait " + waitSeconds.ToString(CultureInfo.InvariantCulture));
+    }
+}
