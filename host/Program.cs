@@ -15,8 +15,15 @@ namespace Host
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                foreach (string output in runner.Run(line))
-                    Console.WriteLine(output);
+                try
+                {
+                    foreach (string output in runner.Run(line))
+                        Console.WriteLine(output);
+                }
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine(e.Message);
+                }
                 Prefs.Save(prefsFile);
             }
         }

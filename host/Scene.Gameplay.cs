@@ -153,6 +153,7 @@ namespace Host
             shooter.transformBallPositionGenerator = ballPositionGenerator;
             shooter.transformBallPositionRef = shooter.transformBallPositionGenerator.GetChild(0);
             shooter.ballPos = shooter.transformBallPositionRef;
+            shooter.isUserInput = true;
             shooter.testDistance = 20f;
             shooter.touchTimeRange = new Vector2(0.1f, 0.6f);
             shooter.touchInputSpinMagnitudeRange = new Vector2(10f, 120f);
