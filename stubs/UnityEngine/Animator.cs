@@ -34,14 +34,7 @@ namespace UnityEngine
 
     public struct MatchTargetWeightMask
     {
-        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight)
-        {
-            this.positionXYZWeight = positionXYZWeight;
-            this.rotationWeight = rotationWeight;
-        }
-
-        public Vector3 positionXYZWeight { get; set; }
-        public float rotationWeight { get; set; }
+        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight) { }
     }
 
     public struct AnimatorStateInfo
@@ -61,6 +54,8 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetInteger(string name, int value) => integers[name] = value;
+
+        public int GetInteger(string name) => integers.TryGetValue(name, out int value) ? value : 0;
 
         public void Play(string stateName, int layer, float normalizedTime) => this.stateName = stateName;
 

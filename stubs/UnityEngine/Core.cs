@@ -344,7 +344,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -355,9 +355,7 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = Normalize(value); } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Transform parent
         {
@@ -456,7 +454,6 @@ namespace UnityEngine
 
         public static float time { get { return currentTime; } }
         public static float deltaTime { get { return fixedDeltaTime * scale; } }
-        public static float unscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float timeScale { get { return scale; } set { scale = value; } }
     }

@@ -154,7 +154,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
         public float maxAngularVelocity { get; set; } = 7f;
 
@@ -174,6 +173,7 @@ namespace UnityEngine
     {
         internal static Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
         internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        const float MaxTravel = 0.1f;
 
         public static Vector3 gravity { get; set; } = defaultGravity;
 
@@ -218,48 +218,55 @@ namespace UnityEngine
             return colliders;
         }
 
-        /// <summary>One step: v += g·dt, then x += v·dt for each moving body, then the enter messages of new contacts.</summary>
+        /// <summary>
+        /// One step: v += g·dt, then x += v·dt for each moving body, in parts of at most MaxTravel so that a fast ball
+        /// cannot pass through a thin collider unseen (Unity's continuous detection); each part sends the enter
+        /// messages of the contacts that start in it, and a handler's change of velocity or position counts from there.
+        /// </summary>
         internal static void Step(float dt)
         {
-            List<Rigidbody> moved = new List<Rigidbody>();
+            List<Collider> colliders = Colliders();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (GameObject gameObject in EngineHost.objects.ToArray())
             {
                 Rigidbody body = gameObject.GetComponent<Rigidbody>();
                 if (body == null || body.isKinematic || !gameObject.activeInHierarchy)
                     continue;
-                if (body.useGravity)
-                    body.velocity += gravity * dt;
-                body.transform.position += body.velocity * dt;
-                moved.Add(body);
-            }
-            List<Collider> colliders = Colliders();
-            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            foreach (Collider own in colliders)
-            {
-                Rigidbody body = own.attachedRigidbody;
-                if (body == null || !moved.Contains(body))
-                    continue;
-                foreach (Collider other in colliders)
+                body.velocity += gravity * dt;
+                int parts = System.Math.Max(1, (int)System.Math.Ceiling(body.velocity.magnitude * dt / MaxTravel));
+                for (int part = 0; part < parts && body && !body.isKinematic; part++)
                 {
-                    if (other.attachedRigidbody == body || now.Contains((other, own)) || !Touch(own, other, out Vector3 point, out Vector3 normal))
-                        continue;
-                    now.Add((own, other));
-                    if (touching.Contains((own, other)) || touching.Contains((other, own)))
-                        continue;
-                    if (own.isTrigger || other.isTrigger)
-                    {
-                        Send(own, "OnTriggerEnter", other);
-                        Send(other, "OnTriggerEnter", own);
-                    }
-                    else
-                    {
-                        Send(own, "OnCollisionEnter", new Collision { collider = other, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
-                        Send(other, "OnCollisionEnter", new Collision { collider = own, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
-                    }
+                    body.transform.position += body.velocity * (dt / parts);
+                    foreach (Collider own in colliders)
+                        if (own && own.attachedRigidbody == body)
+                            Contacts(own, colliders, now);
                 }
             }
             touching.Clear();
             touching.UnionWith(now);
+        }
+
+        static void Contacts(Collider own, List<Collider> colliders, HashSet<(Collider, Collider)> now)
+        {
+            foreach (Collider other in colliders)
+            {
+                if (!other || other.attachedRigidbody == own.attachedRigidbody || now.Contains((own, other)) || now.Contains((other, own))
+                    || !Touch(own, other, out Vector3 point, out Vector3 normal))
+                    continue;
+                now.Add((own, other));
+                if (touching.Contains((own, other)) || touching.Contains((other, own)))
+                    continue;
+                if (own.isTrigger || other.isTrigger)
+                {
+                    Send(own, "OnTriggerEnter", other);
+                    Send(other, "OnTriggerEnter", own);
+                }
+                else
+                {
+                    Send(own, "OnCollisionEnter", new Collision { collider = other, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
+                    Send(other, "OnCollisionEnter", new Collision { collider = own, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
+                }
+            }
         }
 
         /// <summary>Whether the two touch; the contact point lies on b, the normal points from b towards a.</summary>
