@@ -102,6 +102,7 @@ public class Football : MonoBehaviour
                 if (!isCollided) {
 
                     EventManager.RaiseOnBallHit();
+                    rBody.velocity = Vector3.zero;
                     collision.gameObject.GetComponent<Obstacle>().StartHitAnimation();
                     SoundManager.Instance.PlayRandomObstacleHitSound();
                     Vibration.Vibrate(500);

@@ -115,7 +115,7 @@ public class RuleTestsShot : RuleTests
     }
 
     [Fact]
-    public void ObstacleStandsHalfwayToTheTargetAndTakesAFastShotAtIt()
+    public void ObstacleStandsHalfwayToTheTargetAndStopsAFastShotAtIt()
     {
         StartMatch("Obstacles=1", "Obstacles_Probability=100");
         Run("wait 3");
@@ -126,15 +126,15 @@ public class RuleTestsShot : RuleTests
         halfway.y = toTarget.y = 0f;
         Assert.True(Vector3.Distance(halfway, obstacle.transform.position) < 1e-3f);
         Assert.True(Vector3.Distance(toTarget.normalized, obstacle.transform.forward) < 1e-3f);
-        int ballHits = 0;
-        EventManager.OnBallHit onBallHit = () => ballHits++;
-        EventManager.onBallHit += onBallHit;
+        int goals = 0;
+        EventManager.OnGoal onGoal = position => goals++;
+        EventManager.onGoal += onGoal;
 
         ShootAt(target, 0.1f, 1.2f);
-        EventManager.onBallHit -= onBallHit;
+        EventManager.onGoal -= onGoal;
 
-        // The stand-in has no collision response, so only the game's own reaction to the hit is checked.
-        Assert.Equal(1, ballHits);
+        Assert.Equal(0, goals);
         Assert.True(obstacle.animator.GetCurrentAnimatorStateInfo(0).IsName("Obstacle Hit"));
+        Assert.Equal(0, ScoreManager.Instance.currentScoreInfo.totalPoints);
     }
 }

@@ -37,14 +37,14 @@ public class StartAndTutorialTests : JobTest
     {
         Run("wait 4");
         Pass(1, LeftTarget);
-        Pass(2, LeftTarget);
+        Pass(2, LeftTarget); // only the centre's 100 passes
         Pass(3, MovingTargetAhead());
         Pass(4, new Vector3(0.75f, 1.2f, 0f)); // wind 3 carries the ball 0.75 to the right
         ShootAt(RightTarget, 0.3f, 4f);
         Assert.Equal(5, Step); // the wall stops a flat shot
         Pass(5, RightTarget, 0.6f); // a slow swipe lobs it
 
-        for (int hit = 0; hit < 3; hit++)
+        for (int hit = 0; hit < 3; hit++) // three centre hits in a row light the fireball for about 12 s
             ShootAt(LeftTarget, 0.3f, 4f);
         Assert.Equal("3/3", TextOf("Streak"));
         Image firePanel = GameObject.Find("FireModePanel").GetComponent<Image>();
