@@ -69,18 +69,22 @@ public class MenuTests : JobTest
     }
 
     [Fact]
-    public void EffectsAndCrowdFollowTheSoundFlagsWhichAreKeptAcrossLaunches()
+    public void MusicEffectsAndCrowdFollowTheSoundFlagsWhichAreKeptAcrossLaunches()
     {
         Play("Practice");
         Assert.True(Active("BtnClick"));
         Assert.True(Active("Crowd"));
+        Run("wait 4.5");
+        Assert.Equal("Gameplay BG Music", EngineHost.CurrentMusic);
         SoundManager sound = SoundManager.Instance;
+        sound.isMusicOn = false;
+        sound.OnBoolValueChange_IsMusicOn(false);
+        Assert.Null(EngineHost.CurrentMusic);
         sound.isCrowdSoundOn = false;
         sound.OnBoolValueChange_IsCrowdOn(false);
         Run("wait 0.1");
         Assert.False(Active("Crowd"));
 
-        sound.isMusicOn = false;
         sound.isSoundFxOn = false;
         sound.SaveSoundData();
         Relaunch();

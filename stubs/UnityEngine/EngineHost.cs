@@ -99,6 +99,9 @@ namespace UnityEngine
         /// <summary>The final score last reported to Skillz, if any.</summary>
         public static int? SkillzFinalScore { get { return SkillzCrossPlatform.finalScore; } }
 
+        /// <summary>The audio toolkit's current music, if any.</summary>
+        public static string CurrentMusic { get { return AudioController.currentMusic; } }
+
         /// <summary>Destroys every object and puts the engine's and the plug-ins' state back to a new start.</summary>
         public static void Reset()
         {
