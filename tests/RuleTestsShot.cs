@@ -45,6 +45,38 @@ public class RuleTestsShot : RuleTests
         Assert.True(Vector3.Distance(aim, goals[0]) < 0.05f, goals[0].ToString());
     }
 
+    /// <summary>Without the kicker the ball rides the curve: a swipe bowed to the right bends it right midway, to the same aim.</summary>
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(120f)]
+    public void WithoutTheKickerTheBallRidesACurveThatTheSwipesBowBends(float bow)
+    {
+        StartMatch();
+        Run("wait 3");
+        FootballShooter.Instance.playerAnimator.showPlayer = false;
+        FootballShooter.Instance.playerAnimator.ShowPlayer();
+        List<Vector3> goals = new List<Vector3>();
+        EventManager.OnGoal onGoal = goals.Add;
+        EventManager.onGoal += onGoal;
+        Football ball = FootballShooter.Instance.currentFootball;
+        Vector3 start = ball.transform.position, aim = new Vector3(-2f, 1.2f, 0f);
+        Vector3 from = Camera.main.WorldToScreenPoint(start), to = Camera.main.WorldToScreenPoint(aim);
+        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0} {4:0} {5:0}",
+            from.x, from.y, (from.x + to.x) / 2f + bow, (from.y + to.y) / 2f, to.x, to.y));
+        while (ball && ball.transform.position.z < start.z / 2f)
+            EngineHost.Step();
+        float bend = ball.transform.position.x - (start.x + aim.x) / 2f;
+        Run("wait 2");
+        EventManager.onGoal -= onGoal;
+
+        Assert.Single(goals);
+        Assert.True(Vector3.Distance(aim, goals[0]) < 0.1f, goals[0].ToString());
+        if (bow == 0f)
+            Assert.InRange(bend, -0.1f, 0.1f);
+        else
+            Assert.True(bend > 0.3f, bend.ToString());
+    }
+
     /// <summary>The keeper's zones: LEFT_UP (4) spans x 1.5..3, y 1.2..2.44; no zone holds |x| under 0.4.</summary>
     [Theory]
     [InlineData(2.5f, 1.8f, 4, 4)]
