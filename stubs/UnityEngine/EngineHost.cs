@@ -15,11 +15,19 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Runs one frame: Start of new behaviours, a physics step, Update, coroutines, then destruction.</summary>
+        /// <summary>
+        /// Runs one frame: Start of new behaviours, a physics step, Update, coroutines, then destruction. Behaviours and
+        /// coroutines that appear during the frame wait for the next one, as in Unity.
+        /// </summary>
         public static void Step()
         {
             Time.currentTime += Time.deltaTime;
-            foreach (MonoBehaviour behaviour in Behaviours())
+            List<MonoBehaviour> behaviours = Behaviours();
+            List<KeyValuePair<MonoBehaviour, Coroutine>> coroutines = new List<KeyValuePair<MonoBehaviour, Coroutine>>();
+            foreach (MonoBehaviour behaviour in behaviours)
+                foreach (Coroutine coroutine in behaviour.coroutines)
+                    coroutines.Add(new KeyValuePair<MonoBehaviour, Coroutine>(behaviour, coroutine));
+            foreach (MonoBehaviour behaviour in behaviours)
                 if (!behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
                 {
                     behaviour.started = true;
@@ -27,13 +35,12 @@ namespace UnityEngine
                 }
             if (Time.deltaTime > 0f)
                 Physics.Step(Time.deltaTime);
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in behaviours)
                 if (behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
                     Send(behaviour, "Update");
-            foreach (MonoBehaviour behaviour in Behaviours())
-                foreach (Coroutine coroutine in behaviour.coroutines.ToArray())
-                    if (!behaviour.destroyed && behaviour.gameObject.activeInHierarchy && !coroutine.Step())
-                        behaviour.coroutines.Remove(coroutine);
+            foreach (KeyValuePair<MonoBehaviour, Coroutine> pair in coroutines)
+                if (!pair.Key.destroyed && pair.Key.gameObject.activeInHierarchy && !pair.Value.Step())
+                    pair.Key.coroutines.Remove(pair.Value);
             foreach (KeyValuePair<Object, float> pending in pendingDestroy.ToArray())
                 if (pending.Value <= Time.time)
                 {
