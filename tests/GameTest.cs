@@ -47,4 +47,14 @@ public abstract class GameTest : IDisposable
         Run("swipe " + ScreenPoint(ball) + " " + ScreenPoint(world) + " " + swipeSeconds.ToString(CultureInfo.InvariantCulture),
             "wait " + waitSeconds.ToString(CultureInfo.InvariantCulture));
     }
+
+    /// <summary>The game starts again on the same device: a new engine and scene, the same PlayerPrefs.</summary>
+    protected void Relaunch()
+    {
+        Dictionary<string, object> prefs = new Dictionary<string, object>(EngineHost.Prefs);
+        EngineHost.Reset();
+        foreach (KeyValuePair<string, object> pair in prefs)
+            EngineHost.Prefs[pair.Key] = pair.Value;
+        runner.Start();
+    }
 }

@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The job tests' helpers: the menus a player goes through, shots into and past the goal, and a new launch that keeps
-/// PlayerPrefs as the device does.
+/// The job tests' helpers: the menus a player goes through, and shots into and past the goal.
 /// </summary>
 public abstract class JobTest : GameTest
 {
@@ -58,15 +56,5 @@ public abstract class JobTest : GameTest
     protected static string TextOf(string name)
     {
         return GameObject.Find(name).GetComponent<Text>().text;
-    }
-
-    /// <summary>The game starts again on the same device: a new engine and scene, the same PlayerPrefs.</summary>
-    protected void Relaunch()
-    {
-        Dictionary<string, object> prefs = new Dictionary<string, object>(EngineHost.Prefs);
-        EngineHost.Reset();
-        foreach (KeyValuePair<string, object> pair in prefs)
-            EngineHost.Prefs[pair.Key] = pair.Value;
-        runner.Start();
     }
 }

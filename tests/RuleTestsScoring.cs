@@ -61,14 +61,12 @@ public class RuleTestsScoring : RuleTests
     public void BestOfDayAndWeekClearAfterTheirWindowAndOnlyRise(int dayHoursAgo, int weekDaysAgo, int day, int week)
     {
         CultureInfo usa = new CultureInfo("en-US");
-        EngineHost.Reset();
-        PlayerPrefs.SetInt("TutorialState", 1);
         PlayerPrefs.SetInt("BestScoreOfDay", 500);
         PlayerPrefs.SetInt("BestScoreOfWeek", 800);
         PlayerPrefs.SetInt("BestScoreOfAllTime", 900);
         PlayerPrefs.SetString("BestScoreDayDateTime", DateTime.Now.AddHours(-dayHoursAgo).ToString(usa));
         PlayerPrefs.SetString("BestScoreWeekDateTime", DateTime.Now.AddDays(-weekDaysAgo).ToString(usa));
-        runner.Start();
+        Relaunch();
 
         StartMatch("Match_Length=1");
         ScoreManager.Instance.OnShotHit(ShotHitType.PERFECT_HIT, TargetType.STATIONARY);
