@@ -47,7 +47,7 @@ namespace UnityEngine
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
             if (source == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject copy = Cloner.Copy(source, parent, placed, position, rotation, out Dictionary<Object, Object> map);
+            Cloner.Copy(source, parent, placed, position, rotation, out Dictionary<Object, Object> map);
             return (T)map[original];
         }
 
