@@ -238,6 +238,7 @@ namespace Host
             Football football = ball.AddComponent<Football>();
             football.rBody = ball.AddComponent<Rigidbody>();
             football.rBody.isKinematic = true;
+            football.rBody.mass = 0.43f;
             football.clothCollider = ball.AddComponent<SphereCollider>();
             football.clothCollider.radius = Football.radious;
             football.meshTransform = Child("Mesh", ball.transform).transform;

@@ -116,6 +116,23 @@ public class Football : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The physics-driven shot's flight, until it collides: each step adds the wind as an acceleration, as the
+    /// shooter's and the goalkeeper's predictions assume, and the Magnus force towards the circle's centre in the
+    /// horizontal plane, until the ball, seen from where it was shot, has turned maxAngle away from intededPos. The
+    /// curve-driven shot carries its own wind offset.
+    /// </summary>
+    void FixedUpdate() {
+        if (!isInAir || isCollided || myPathBezierCurve != null) {
+            return;
+        }
+        Vector3 horizontal = new Vector3(1, 0, 1);
+        rBody.AddForce(windDirection * windAmount, ForceMode.Acceleration);
+        if (Vector3.Angle(Vector3.Scale(transform.position - shotInfo.footballPos, horizontal), Vector3.Scale(shotInfo.intededPos - shotInfo.footballPos, horizontal)) < maxAngle) {
+            rBody.AddForce(Vector3.Scale(shotInfo.magnusForceRadiousPoint - transform.position, horizontal).normalized * GetMagnusForce(), ForceMode.Force);
+        }
+    }
+
     void OnEnable() {
         // Paired with OnDisable so a destroyed ball stops receiving these events.
         EventManager.onGameEnd += DestroyBall;

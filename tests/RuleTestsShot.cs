@@ -60,12 +60,7 @@ public class RuleTestsShot : RuleTests
         EventManager.onGoal += onGoal;
         Football ball = FootballShooter.Instance.currentFootball;
         Vector3 start = ball.transform.position, aim = new Vector3(-2f, 1.2f, 0f);
-        Vector3 from = Camera.main.WorldToScreenPoint(start), to = Camera.main.WorldToScreenPoint(aim);
-        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0} {4:0} {5:0}",
-            from.x, from.y, (from.x + to.x) / 2f + bow, (from.y + to.y) / 2f, to.x, to.y));
-        while (ball && ball.transform.position.z < start.z / 2f)
-            EngineHost.Step();
-        float bend = ball.transform.position.x - (start.x + aim.x) / 2f;
+        float bend = SwipeBowedToHalfway(ball, aim, bow).x - (start.x + aim.x) / 2f;
         Run("wait 2");
         EventManager.onGoal -= onGoal;
 
@@ -75,6 +70,65 @@ public class RuleTestsShot : RuleTests
             Assert.InRange(bend, -0.1f, 0.1f);
         else
             Assert.True(bend > 0.3f, bend.ToString());
+    }
+
+    /// <summary>
+    /// With the kicker, the Magnus force bends a swipe bowed to the right to the right midway, and brings the ball back
+    /// to the landing point that the shooter worked out for it.
+    /// </summary>
+    [Fact]
+    public void WithTheKickerABowedSwipeCurvesBackToTheShootersLandingPoint()
+    {
+        StartMatch();
+        Run("wait 3");
+        FootballShooter.Instance.goalKeeperAnimator.gameObject.SetActive(false);
+        List<Vector3> goals = new List<Vector3>();
+        EventManager.OnGoal onGoal = goals.Add;
+        EventManager.onGoal += onGoal;
+        Football ball = FootballShooter.Instance.currentFootball;
+        Vector3 start = ball.transform.position;
+
+        Vector3 halfway = SwipeBowedToHalfway(ball, new Vector3(-1f, 1.2f, 0f), 150f);
+        Vector3 landing = ball.shotInfo.finalPos;
+        Run("wait 2");
+        EventManager.onGoal -= onGoal;
+
+        Assert.Single(goals);
+        Assert.True(Vector3.Distance(landing, goals[0]) < 0.3f, landing + " " + goals[0]);
+        Assert.True(halfway.x - (start.x + landing.x) / 2f > 0.3f, halfway.ToString());
+    }
+
+    /// <summary>The wind carries the ball in flight to where the shooter sent the goalkeeper.</summary>
+    [Fact]
+    public void WindCarriesTheBallToThePointTheGoalkeeperIsSentTo()
+    {
+        StartMatch();
+        Run("wait 3");
+        FootballShooter.Instance.goalKeeperAnimator.gameObject.SetActive(false);
+        WindManager.Instance.wind = 5;
+        List<Vector3> goals = new List<Vector3>();
+        EventManager.OnGoal onGoal = goals.Add;
+        EventManager.onGoal += onGoal;
+
+        ShootAt(new Vector3(0f, 1f, 0f));
+        EventManager.onGoal -= onGoal;
+
+        Vector3 told = FootballShooter.Instance.transformActualTarget.position;
+        Assert.Single(goals);
+        Assert.True(Mathf.Abs(told.x) > 2f, told.ToString());
+        Assert.True(Vector3.Distance(told, goals[0]) < 0.1f, told + " " + goals[0]);
+    }
+
+    /// <summary>Swipes from the ball to the aim with the swipe's middle bow pixels to the right; the ball halfway to the goal.</summary>
+    Vector3 SwipeBowedToHalfway(Football ball, Vector3 aim, float bow)
+    {
+        Vector3 start = ball.transform.position;
+        Vector3 from = Camera.main.WorldToScreenPoint(start), to = Camera.main.WorldToScreenPoint(aim);
+        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0} {4:0} {5:0}",
+            from.x, from.y, (from.x + to.x) / 2f + bow, (from.y + to.y) / 2f, to.x, to.y));
+        while (ball && ball.transform.position.z < start.z / 2f)
+            EngineHost.Step();
+        return ball.transform.position;
     }
 
     /// <summary>The keeper's zones: LEFT_UP (4) spans x 1.5..3, y 1.2..2.44; no zone holds |x| under 0.4.</summary>

@@ -39,7 +39,7 @@ public class StartAndTutorialTests : JobTest
         Pass(1, LeftTarget);
         Pass(2, LeftTarget); // only the centre's 100 passes
         Pass(3, MovingTargetAhead());
-        Pass(4, new Vector3(0.75f, 1.2f, 0f)); // wind 3 carries the ball 0.75 to the right
+        Pass(4, new Vector3(0f, 1.2f, 0f)); // wind 3 carries the ball 1.5 to the right
         ShootAt(RightTarget, 0.3f, 4f);
         Assert.Equal(5, Step); // the wall stops a flat shot
         Pass(5, RightTarget, 0.6f); // a slow swipe lobs it

@@ -16,8 +16,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>
-        /// Runs one frame: Start of new behaviours, a physics step, Update, coroutines, then destruction. Behaviours and
-        /// coroutines that appear during the frame wait for the next one, as in Unity.
+        /// Runs one frame: Start of new behaviours, FixedUpdate, a physics step, Update, coroutines, then destruction.
+        /// Behaviours and coroutines that appear during the frame wait for the next one, as in Unity.
         /// </summary>
         public static void Step()
         {
@@ -34,7 +34,12 @@ namespace UnityEngine
                     Send(behaviour, "Start");
                 }
             if (Time.deltaTime > 0f)
+            {
+                foreach (MonoBehaviour behaviour in behaviours)
+                    if (behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
+                        Send(behaviour, "FixedUpdate");
                 Physics.Step(Time.deltaTime);
+            }
             foreach (MonoBehaviour behaviour in behaviours)
                 if (behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
                     Send(behaviour, "Update");
