@@ -147,6 +147,9 @@ namespace Host
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
                 if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
                     output.Add(text.name + ": " + text.text);
+            foreach (Toggle toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
+                if (toggle.gameObject.activeInHierarchy)
+                    output.Add(toggle.name + ": " + (toggle.isOn ? "on" : "off"));
             Camera camera = Camera.main;
             if (camera == null)
                 return;

@@ -27,7 +27,7 @@ namespace Host
             ui.pauseView = AddView<PauseView>("PauseView", root, false);
             ui.resultsView = BuildResultsView(root);
             ui.tutorialView = BuildTutorialView(root);
-            ui.mainSettingsView = AddView<MainSettingsView>("MainSettingsView", root, false);
+            ui.mainSettingsView = BuildMainSettingsView(root);
             ui.loadingView = AddView<LoadingView>("LoadingView", root, false);
             ui.popUpView = BuildPopUpView(root);
             BuildMenus(ui, singlePlayer, shop);
@@ -48,6 +48,7 @@ namespace Host
             Transform home = ui.homeView.transform;
             AddSwitch("HomePlay", home, ui.gameModeView.gameObject, null);
             AddSwitch("Shop", home, shop.gameObject, null);
+            AddSwitch("Settings", home, ui.mainSettingsView.gameObject, null);
             TwoAxisRotation homeBall = Child("HomeBall", home).AddComponent<TwoAxisRotation>();
             homeBall.axisY = homeBall.transform;
             homeBall.axisZ = Child("HomeBallTilt", homeBall.transform).transform;
@@ -227,6 +228,17 @@ namespace Host
             return view;
         }
 
+        /// <summary>The sound toggles, which the view sets from SoundManager's flags as it opens.</summary>
+        static MainSettingsView BuildMainSettingsView(Transform root)
+        {
+            MainSettingsView view = AddView<MainSettingsView>("MainSettingsView", root, false);
+            view.toggleMusic = AddToggle("Music", view.transform, view.OnValueChange_Music);
+            view.toggleSoundFx = AddToggle("SoundFx", view.transform, view.OnValueChange_SoundFx);
+            view.toggleCrowd = AddToggle("Crowd", view.transform, view.OnValueChange_Crowd);
+            AddSwitch("MainSettingsBack", view.transform, null, view.gameObject);
+            return view;
+        }
+
         static ResultsView BuildResultsView(Transform root)
         {
             ResultsView results = AddView<ResultsView>("ResultsView", root, false);
@@ -338,6 +350,13 @@ namespace Host
             row.toggle.isOn = on;
             row.toggle.onValueChanged.AddListener(changed => row.OnValueChangeOfToggle());
             row.actionToCall.AddListener(action);
+        }
+
+        static Toggle AddToggle(string name, Transform parent, UnityAction<bool> onValueChanged)
+        {
+            Toggle toggle = Child(name, parent).AddComponent<Toggle>();
+            toggle.onValueChanged.AddListener(onValueChanged);
+            return toggle;
         }
 
         static T AddView<T>(string name, Transform parent, bool active) where T : Component, new()

@@ -69,31 +69,30 @@ public class MenuTests : JobTest
     }
 
     [Fact]
-    public void MusicEffectsAndCrowdFollowTheSoundFlagsWhichAreKeptAcrossLaunches()
+    public void SoundTogglesSetMusicEffectsAndCrowdWhichAreKeptAcrossLaunches()
     {
-        Play("Practice");
-        Assert.True(Active("BtnClick"));
-        Assert.True(Active("Crowd"));
-        Run("wait 4.5");
-        Assert.Equal("Gameplay BG Music", EngineHost.CurrentMusic);
-        SoundManager sound = SoundManager.Instance;
-        sound.isMusicOn = false;
-        sound.OnBoolValueChange_IsMusicOn(false);
+        Run("click Settings", "set Music 0");
         Assert.Null(EngineHost.CurrentMusic);
-        sound.isCrowdSoundOn = false;
-        sound.OnBoolValueChange_IsCrowdOn(false);
-        Run("wait 0.1");
-        Assert.False(Active("Crowd"));
-
-        sound.isSoundFxOn = false;
-        sound.SaveSoundData();
-        Relaunch();
-        Assert.Equal((false, false, false), (SoundManager.Instance.isMusicOn, SoundManager.Instance.isSoundFxOn, SoundManager.Instance.isCrowdSoundOn));
+        Run("set Music 1");
+        Assert.Equal("UIBG", EngineHost.CurrentMusic);
+        Run("set Crowd 0", "set SoundFx 0", "click MainSettingsBack");
         Play("Practice");
         ShootAt(InGoal);
         Assert.False(Active("BtnClick"));
         Assert.False(Active("Kick"));
         Assert.False(Active("Crowd"));
+
+        Relaunch();
+        Run("click Settings");
+        Assert.Superset(new HashSet<string> { "Music: on", "SoundFx: off", "Crowd: off" }, new HashSet<string>(Run("screen")));
+        Run("set Music 0", "set Crowd 1", "set SoundFx 1", "click MainSettingsBack");
+        Play("Practice");
+        Run("wait 4.5");
+        Assert.Null(EngineHost.CurrentMusic);
+        ShootAt(InGoal);
+        Assert.True(Active("BtnClick"));
+        Assert.True(Active("Kick"));
+        Assert.True(Active("Crowd"));
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Stand-in of the audio toolkit's AudioController and AudioObject. No sound is made: a played sound is an object
-// named after its audio id, and the music is the id last played.
+// named after its audio id, and the music is the id last played; each sound and each music play or stop is logged.
 using System.Collections;
 using UnityEngine;
 
@@ -7,11 +7,23 @@ public static class AudioController
 {
     internal static string currentMusic;
 
-    public static AudioObject Play(string audioID) => new GameObject(audioID).AddComponent<AudioObject>();
+    public static AudioObject Play(string audioID)
+    {
+        Debug.Log("Sound: " + audioID);
+        return new GameObject(audioID).AddComponent<AudioObject>();
+    }
 
-    public static void PlayMusic(string audioID) => currentMusic = audioID;
+    public static void PlayMusic(string audioID)
+    {
+        Debug.Log("Music: " + audioID);
+        currentMusic = audioID;
+    }
 
-    public static void StopMusic() => currentMusic = null;
+    public static void StopMusic()
+    {
+        Debug.Log("Music: off");
+        currentMusic = null;
+    }
 }
 
 public class AudioObject : MonoBehaviour

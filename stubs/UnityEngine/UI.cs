@@ -117,5 +117,7 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(on);
             }
         }
+
+        public void SetIsOnWithoutNotify(bool value) => on = value;
     }
 }
