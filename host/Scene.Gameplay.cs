@@ -238,7 +238,7 @@ namespace Host
             Football football = ball.AddComponent<Football>();
             football.rBody = ball.AddComponent<Rigidbody>();
             football.rBody.isKinematic = true;
-            football.rBody.mass = 0.43f;
+            football.rBody.mass = 0.43f; // the shooter's massOfBall, which its Magnus radius assumes
             football.clothCollider = ball.AddComponent<SphereCollider>();
             football.clothCollider.radius = Football.radious;
             football.meshTransform = Child("Mesh", ball.transform).transform;
