@@ -53,7 +53,7 @@ namespace Host
             homeBall.axisY = homeBall.transform;
             homeBall.axisZ = Child("HomeBallTilt", homeBall.transform).transform;
             homeBall.speedY = 30f;
-            homeBall.angleRangeZ = 0.2f;
+            homeBall.angleRangeZ = 10f;
             homeBall.timeZ = 4f;
 
             Transform gameMode = ui.gameModeView.transform;
@@ -161,12 +161,12 @@ namespace Host
             return view;
         }
 
-        /// <summary>TopBarView writes the player's name into textCoin and the coins into textPlayerScore.</summary>
+        /// <summary>TopBarView writes the coins into textCoin and the player's name into textPlayerScore.</summary>
         static TopBarView BuildTopBar(Transform root)
         {
             TopBarView topBar = AddView<TopBarView>("TopBarView", root, true);
-            topBar.textCoin = AddText("PlayerName", topBar.transform);
-            topBar.textPlayerScore = AddText("Coins", topBar.transform);
+            topBar.textPlayerScore = AddText("PlayerName", topBar.transform);
+            topBar.textCoin = AddText("Coins", topBar.transform);
             topBar.textPlayerPic = AddImage("PlayerPic", topBar.transform);
             AddButton("LogIn", topBar.transform, topBar.OnLogIn);
             return topBar;

@@ -198,7 +198,7 @@ public class ChallengeMode : MonoBehaviour, IGameMode
 			remainingTime = CurrentChallenge.time - Mathf.FloorToInt(Time.time - GameManager.Instance.gameInfo.startTime);
 			UIManager.Instance.gamePlayView.SetTimer(remainingTime.ToString());
 
-			if (remainingTime == 0)
+			if (remainingTime <= 0)
 			{
 				OnTimesUp();
 			}

@@ -223,7 +223,7 @@ public class Football : MonoBehaviour
             temp += (direction * 0.2f);
             no++;
         }
-        if (no >= 10) {
+        if (temp.z > goalZ) {
             temp = transform.position;
         }
         temp.z = goalZ;
@@ -289,7 +289,10 @@ public class Football : MonoBehaviour
 
 
         Debug.DrawRay(myPathBezierCurve.bezierCurvePoints[2], direction * 5, Color.blue, 5f);
-        // Keeps the last frame's velocity, so the ball carries on after the curve or a hit.
-        rBody.velocity = velocity;
+        // Keeps the last frame's velocity, so the ball carries on after the curve. After a hit the
+        // collision's velocity stays.
+        if (!isCollided) {
+            rBody.velocity = velocity;
+        }
     }
 }

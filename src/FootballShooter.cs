@@ -747,6 +747,13 @@ public class FootballShooter : MonoBehaviour
 	void ShootBall(Vector2 position)
 	{
 		float distance = Vector2.Distance(pointerDownPosition, position);
+		// A swipe shorter than minSwipeFactor of the screen's height is no shot.
+		if (distance < minSwipeFactor * Screen.height)
+		{
+			canShoot = false;
+			UIManager.Instance.gamePlayView.TurnOffLineRenderer();
+			return;
+		}
 		SetTouchInputTime();
 		SetTouchDistance();
 

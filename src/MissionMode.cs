@@ -257,7 +257,7 @@ public class MissionMode : MonoBehaviour, IGameMode
 			remainingTime = CurrentMission.time - Mathf.FloorToInt(Time.time - scoreInfo.startTime);
 			UIManager.Instance.gamePlayView.SetTimer(remainingTime.ToString());
 
-			if (remainingTime == 0)
+			if (remainingTime <= 0)
 			{
 				Debug.Log("Mission fail in time attack mode");
 				OnMissionFail(1);

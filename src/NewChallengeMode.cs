@@ -34,6 +34,7 @@ public class NewChallengeMode : MonoBehaviour, IGameMode
         EventManager.onBallGenerated -= EventManager_onBallGenerated;
         EventManager.onBallHit -= EventManager_onBallHit;
         EventManager.onGoal -= EventManager_onGoal;
+        EventManager.onGameEnd -= EventManager_OnGameEnd;
 
         UIManager.Instance.gamePlayView.HideUI();
     }

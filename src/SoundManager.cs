@@ -52,7 +52,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// The crowd starts at once and game music follows after 4 seconds. isMusicOn is checked only
     /// then, so turning music off during the wait suppresses it. The coroutine runs on this object
-    /// and stops if it is disabled.
+    /// and stops if it is disabled or the game ends.
     /// </summary>
     public void PlayGameBGMusicWithDelay()
     {
@@ -228,6 +228,7 @@ public class SoundManager : MonoBehaviour
     }
     public void StopMusic()
     {
+        StopAllCoroutines();
         AudioController.StopMusic();
     }
     /// <summary>

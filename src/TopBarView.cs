@@ -22,8 +22,8 @@ public class TopBarView : MonoBehaviour
     {
         if (DataManager.Instance != null)
         {
-            textCoin.text = DataManager.Instance.PlayerName;
-            textPlayerScore.text = DataManager.Instance.Coin.ToString();
+            textCoin.text = DataManager.Instance.Coin.ToString();
+            textPlayerScore.text = DataManager.Instance.PlayerName;
         }
         else
         {

@@ -92,11 +92,13 @@ public class TutorialStepSeven : BaseTutorialStep
     public override void Reset()
     {
         // Acts once per miss, after ResetStep sets canResetView. Only the target is rebuilt. The
-        // ring stays where it was placed, and isPointRingHit is not cleared here.
+        // ring stays where it was placed, and it and isPointRingHit are reset for the next shot.
         if (generatedTarget != null && canResetView)
         {
             // Reset the config variable
             canResetView = false;
+            generatedPointRing.Init();
+            PointRingManager.Instance.isPointRingHit = false;
 
             Destroy(generatedTarget.gameObject);
             GenerateTarget();

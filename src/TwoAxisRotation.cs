@@ -12,8 +12,8 @@ public class TwoAxisRotation : MonoBehaviour
 	void Update ()
     {
         axisY.Rotate(0, Time.deltaTime * speedY, 0);
-        // Time.time % timeZ repeats every timeZ seconds. The resulting angle is added as a
-        // rotation each frame.
-        axisZ.Rotate(angleRangeZ* Mathf.Sin(Time.time % timeZ * Mathf.PI * 2), 0, 0);
+        // Time.time % timeZ repeats every timeZ seconds. The resulting angle is the tilt, within
+        // ±angleRangeZ.
+        axisZ.localRotation = Quaternion.Euler(angleRangeZ* Mathf.Sin(Time.time % timeZ * Mathf.PI * 2), 0, 0);
 	}
 }

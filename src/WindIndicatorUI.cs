@@ -140,7 +140,7 @@ public class WindIndicatorUI : MonoBehaviour
         else
         {
             //Reset Flip
-            arrowImage.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            arrowImage.gameObject.transform.rotation = Quaternion.identity;
             leftPos = rightMostPos.position;
             rightPos = leftMostPos.position;
         }

@@ -48,6 +48,18 @@ public abstract class GameTest : IDisposable
             "wait " + waitSeconds.ToString(CultureInfo.InvariantCulture));
     }
 
+    /// <summary>Swipes from the ball to the aim with the swipe's middle bow pixels to the right; the ball halfway to the goal.</summary>
+    protected Vector3 SwipeBowedToHalfway(Football ball, Vector3 aim, float bow)
+    {
+        Vector3 start = ball.transform.position;
+        Vector3 from = Camera.main.WorldToScreenPoint(start), to = Camera.main.WorldToScreenPoint(aim);
+        Run(string.Format(CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0} {4:0} {5:0}",
+            from.x, from.y, (from.x + to.x) / 2f + bow, (from.y + to.y) / 2f, to.x, to.y));
+        while (ball && ball.transform.position.z < start.z / 2f)
+            EngineHost.Step();
+        return ball.transform.position;
+    }
+
     /// <summary>The game starts again on the same device: a new engine and scene, the same PlayerPrefs.</summary>
     protected void Relaunch()
     {

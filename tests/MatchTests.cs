@@ -22,6 +22,9 @@ public class MatchTests : JobTest
         Assert.Equal("3", TextOf("CountDown"));
 
         Run("wait 3");
+        Vector3 ball = FootballShooter.Instance.currentFootball.transform.position;
+        Run("swipe " + ScreenPoint(ball) + " " + ScreenPoint(ball + Vector3.forward), "wait 1"); // a tap is no shot
+        Assert.Equal(0, GameManager.Instance.gameInfo.shots);
         ShootAt(TargetCentre(), 0.3f, 3f);
         Assert.Equal("70", TextOf("Score"));
         ShootUntil("ResultsView", TargetCentre);

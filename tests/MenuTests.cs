@@ -129,6 +129,8 @@ public class MenuTests : JobTest
         Assert.Equal("50.00 FPS", fps.text);
         Assert.Equal(Color.green, fps.color);
         Assert.InRange(GameObject.Find("HomeBall").transform.eulerAngles.y, 29f, 31f); // 30 degrees a second
+        Run("wait 0.2");
+        Assert.InRange(Vector3.Angle(Vector3.up, GameObject.Find("HomeBallTilt").transform.localRotation * Vector3.up), 9.5f, 10.01f); // the top of its 10 degree swing
 
         OpenSelection("Practice");
         Run("click SelectBall", "wait 0.6");

@@ -24,6 +24,23 @@ public class ModeTests : JobTest
         Assert.True(Active("HomeView"));
     }
 
+    /// <summary>In frames of 0.045 s each one-second wait lasts 1.035 s, so the shown time skips zero; time up still fails the stage.</summary>
+    [Theory]
+    [InlineData(false, "Target  :  100")]
+    [InlineData(true, "Mission Fail")]
+    public void TimedStageFailsAtTimeUpWhenTheCountSkipsZero(bool mission, string message)
+    {
+        if (mission)
+            PlayAs(GameMode.MISSION);
+        else
+            Play("Challenge");
+        Time.timeScale = 2.25f;
+        Run("wait 20");
+
+        Assert.Equal("FAIL", TextOf("PopUpTitle"));
+        Assert.Contains(message, TextOf("PopUpMessage"));
+    }
+
     [Fact]
     public void TimeAttackEndsWhenTimeIsUpKeepingTheBestScore()
     {

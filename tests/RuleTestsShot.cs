@@ -119,18 +119,6 @@ public class RuleTestsShot : RuleTests
         Assert.True(Vector3.Distance(told, goals[0]) < 0.1f, told + " " + goals[0]);
     }
 
-    /// <summary>Swipes from the ball to the aim with the swipe's middle bow pixels to the right; the ball halfway to the goal.</summary>
-    Vector3 SwipeBowedToHalfway(Football ball, Vector3 aim, float bow)
-    {
-        Vector3 start = ball.transform.position;
-        Vector3 from = Camera.main.WorldToScreenPoint(start), to = Camera.main.WorldToScreenPoint(aim);
-        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0} {4:0} {5:0}",
-            from.x, from.y, (from.x + to.x) / 2f + bow, (from.y + to.y) / 2f, to.x, to.y));
-        while (ball && ball.transform.position.z < start.z / 2f)
-            EngineHost.Step();
-        return ball.transform.position;
-    }
-
     /// <summary>The keeper's zones: LEFT_UP (4) spans x 1.5..3, y 1.2..2.44; no zone holds |x| under 0.4.</summary>
     [Theory]
     [InlineData(2.5f, 1.8f, 4, 4)]
@@ -178,11 +166,16 @@ public class RuleTestsShot : RuleTests
         Assert.True(Vector3.Distance(expected, keeper.transformPrediction.position) < 1e-3f, keeper.transformPrediction.position.ToString());
     }
 
-    [Fact]
-    public void SwipeAtTheGoalkeepersBodyIsNoGoal()
+    /// <summary>Without the kicker the ball rides its curve and hits the goalkeeper before the curve's end.</summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SwipeAtTheGoalkeepersBodyIsNoGoal(bool kicker)
     {
         StartMatch();
         Run("wait 3");
+        FootballShooter.Instance.playerAnimator.showPlayer = kicker;
+        FootballShooter.Instance.playerAnimator.ShowPlayer();
         int goals = 0, ballHits = 0;
         EventManager.OnGoal onGoal = position => goals++;
         EventManager.OnBallHit onBallHit = () => ballHits++;

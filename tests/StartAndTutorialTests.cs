@@ -53,6 +53,14 @@ public class StartAndTutorialTests : JobTest
         Assert.NotSame(shown, firePanel.sprite); // ImageAnimation flips the fireball panel's frames
 
         Run("wait 13");
+        int ringHits = 0;
+        PointRingManager.OnPointRingTouch onRing = () => ringHits++;
+        PointRingManager.onPointRingTouch += onRing;
+        ShootAt(new Vector3(-4f, 1.2f, 0f), 0.3f, 4f); // through the ring, wide of the target
+        SwipeBowedToHalfway(FootballShooter.Instance.currentFootball, new Vector3(-1.4f, 1.2f, 0f), 200f); // round the ring onto it
+        Run("wait 4");
+        PointRingManager.onPointRingTouch -= onRing;
+        Assert.Equal(1, ringHits);
         Pass(7, LeftTarget); // the straight shot passes through the ring
         Assert.Equal(100 + 100 + 150 + 100 + 100 + 3 * 100 + 2 * 100, TutorialManager.Instance.tutorialScore);
         Assert.Equal(1, PlayerPrefs.GetInt("TutorialState"));
