@@ -130,7 +130,7 @@ public class FootballShooter : MonoBehaviour
 
 	private float touchDistance;  //records the distance between the first and the last position of the swipe
 	private float touchInputTime;//records the time taken for the swipe
-	private float finalFactor;  //records the spin of the ball using 'touchInputSpinMagnitudeRange' range
+	private float spinFactor;  //records the spin of the ball using 'touchInputSpinMagnitudeRange' range
 
 	#endregion
 
@@ -264,8 +264,7 @@ public class FootballShooter : MonoBehaviour
 		canShoot = false;
 		isShootOnce = true;
 
-        var playerAnimatorGO = playerAnimator.gameObject;
-        if (playerAnimatorGO.activeSelf)
+        if (playerAnimator.gameObject.activeSelf)
         {
             // With the player model shown, the shot is not fired here; otherwise it fires at once.
             playerAnimator.StartAnim(angle);
@@ -434,11 +433,10 @@ public class FootballShooter : MonoBehaviour
 
 			for (float t = 0; t <= 1f; t += 0.05f)
 			{
-				float to = t;
 				float tm = (t + 0.05f);
 				if (tm >= 1)
 					tm = 1;
-				Debug.DrawLine(bezierCurve.GetPoint(to), bezierCurve.GetPoint(tm), Color.white, 5);
+				Debug.DrawLine(bezierCurve.GetPoint(t), bezierCurve.GetPoint(tm), Color.white, 5);
 			}
 
 
@@ -468,11 +466,11 @@ public class FootballShooter : MonoBehaviour
 			currentShotConfig.velocity = velocity.magnitude;
 
 			//actual point where the ball will be going
-			transformActualTarget.position = GetTargetPosition(velocity, currentFootball.transform.position, time, Physics.gravity + GetWindDirection() * (float)WindManager.Instance.wind);
+			transformActualTarget.position = GetTargetPosition(velocity, currentFootball.transform.position, time, Physics.gravity + GetWindDirection() * WindManager.Instance.wind);
 			Vector3 actualPos = transformActualTarget.position;
 
 			Vector3 dirOfSpin = GetDirectionOfSpin();
-			// This call also stores the spin factor in finalFactor, which the blend weight further
+			// This call also stores spinFactor, which the blend weight further
 			// down reads, so it must stay before that line.
 			spinOfBall = GetSpinOfBall (dirOfSpin, actualPos-currentFootball.transform.position, time);
 			// Reads the spinOfBall field assigned just above, so the order of these two lines
@@ -484,35 +482,34 @@ public class FootballShooter : MonoBehaviour
 			float radiousOfMagnusForce = GetRadiousOfMagnusEffect(magnusForceMag, velocity.magnitude);
             // Fallback centre in case neither candidate below passes the angle test: one radius
             // from the ball, on the side opposite the swipe's bow.
-            Vector3 RangedPoint = currentFootball.transform.position + dirOfSpin.normalized * -1 * radiousOfMagnusForce;
-			List <Vector3> maybeRanepoint = GetCircleCentrePointsFromTwoPointsAndRadius(currentFootball.transform.position.x, currentFootball.transform.position.z, actualPos.x, actualPos.z, radiousOfMagnusForce);
+            Vector3 curveCentre = currentFootball.transform.position + dirOfSpin.normalized * -1 * radiousOfMagnusForce;
+			List <Vector3> candidateCentres = GetCircleCentrePointsFromTwoPointsAndRadius(currentFootball.transform.position.x, currentFootball.transform.position.z, actualPos.x, actualPos.z, radiousOfMagnusForce);
 
 
 			// Of the two circles through the ball and the landing point, keeps the centre lying
 			// more than 90° from the bow direction, so the ball curves the way the swipe bowed.
-			for (int i = 0; i < maybeRanepoint.Count; i++)
+			for (int i = 0; i < candidateCentres.Count; i++)
 			{
-				if(Vector3.Angle((maybeRanepoint[i] - currentFootball.transform.position).normalized, dirOfSpin.normalized)>90)
+				if(Vector3.Angle((candidateCentres[i] - currentFootball.transform.position).normalized, dirOfSpin.normalized)>90)
                 {
-					Debug.DrawLine(currentFootball.transform.position, maybeRanepoint[i], Color.red, 5);
-					RangedPoint = maybeRanepoint[i];
+					Debug.DrawLine(currentFootball.transform.position, candidateCentres[i], Color.red, 5);
+					curveCentre = candidateCentres[i];
 					break;
 				}
 			}
 
 			// Distance from the ball to the foot of the perpendicular dropped from the landing
 			// point onto the ball-to-centre line.
-			float distance = Vector3.Distance(currentFootball.transform.position, GetPerpendicularPointOnLine(currentFootball.transform.position.x, currentFootball.transform.position.z, RangedPoint.x, RangedPoint.z, actualPos.x, actualPos.z));
+			float distance = Vector3.Distance(currentFootball.transform.position, GetPerpendicularPointOnLine(currentFootball.transform.position.x, currentFootball.transform.position.z, curveCentre.x, curveCentre.z, actualPos.x, actualPos.z));
 
 			// Shifts the landing point by that distance in the centre-to-ball direction, giving
 			// the intended target before the curve.
-			Vector3 newTargetPosition = actualPos + (currentFootball.transform.position - RangedPoint).normalized * distance;
-			Vector3 finalPos;
+			Vector3 newTargetPosition = actualPos + (currentFootball.transform.position - curveCentre).normalized * distance;
 			// Blends the intended target towards the point where the line from the ball through it
 			// crosses the depth of the landing point. The weight is the spin factor scaled by
 			// posMultiplier: 0.5 × 0.6 gives 0.3, so harder curl moves the aim further. When the
 			// lines are parallel the intersection is NaN, and the blend is then discarded below.
-			finalPos = Vector3.Lerp(newTargetPosition, FindIntersectionOfTwoLines(actualPos, new Vector3(newTargetPosition.x, newTargetPosition.y, actualPos.z), newTargetPosition, currentFootball.transform.position, out bool isPosNotPossible), Mathf.Lerp(0, posMultiplier, finalFactor));
+			Vector3 finalPos = Vector3.Lerp(newTargetPosition, FindIntersectionOfTwoLines(actualPos, new Vector3(newTargetPosition.x, newTargetPosition.y, actualPos.z), newTargetPosition, currentFootball.transform.position, out bool isPosNotPossible), Mathf.Lerp(0, posMultiplier, spinFactor));
 
 			
 			if(!isPosNotPossible)
@@ -527,11 +524,11 @@ public class FootballShooter : MonoBehaviour
 			currentShotConfig.velocity = velocity.magnitude;
 
 			//actual point where the ball will be going
-			transformActualTarget.position = GetTargetPosition(velocity, currentFootball.transform.position, time, Physics.gravity + GetWindDirection() * (float)WindManager.Instance.wind);
+			transformActualTarget.position = GetTargetPosition(velocity, currentFootball.transform.position, time, Physics.gravity + GetWindDirection() * WindManager.Instance.wind);
 		
 			// The argument order puts newTargetPosition into intendedPos and the first-pass
 			// landing point into finalPos.
-			currentFootball.OnShoot(GetFootballShotInfo(shootDirection, GetWindDirection(), RangedPoint, magnusForceMag, currentFootball.transform.position, newTargetPosition, actualPos));
+			currentFootball.OnShoot(GetFootballShotInfo(shootDirection, GetWindDirection(), curveCentre, magnusForceMag, currentFootball.transform.position, newTargetPosition, actualPos));
 
 			if (goalKeeperAnimator.gameObject.activeInHierarchy)
 			{
@@ -696,8 +693,7 @@ public class FootballShooter : MonoBehaviour
 		// This is the inverse of GetTrajectoryVelocity: with the same gravity it returns that
 		// method's target. Callers pass gravity plus wind, so the result is where wind carries a
 		// shot that was aimed without it.
-		Vector3 P = P0 + (N * N + N) * force / 2f + velocity * N * deltaTime;
-		return P;
+		return P0 + (N * N + N) * force / 2f + velocity * N * deltaTime;
 	}
 
 	/// <summary>
@@ -1056,10 +1052,8 @@ public class FootballShooter : MonoBehaviour
 		// are raw screen coordinates. Example: bow 60, suppressor 1 and range (0,120) give 0.5;
 		// spinOfBallRange (1,3) then gives 2. The result is never negative, so callers set the
 		// sign from the bow direction.
-		float finalSpinFactor = Mathf.InverseLerp(touchInputSpinMagnitudeRange.x, touchInputSpinMagnitudeRange.y, (suppressedDirection.magnitude * touchInputSuppressor));
-		
-		finalFactor = finalSpinFactor;
-		return Mathf.Lerp(spinOfBallRange.x, spinOfBallRange.y, finalFactor);
+		spinFactor = Mathf.InverseLerp(touchInputSpinMagnitudeRange.x, touchInputSpinMagnitudeRange.y, (suppressedDirection.magnitude * touchInputSuppressor));
+		return Mathf.Lerp(spinOfBallRange.x, spinOfBallRange.y, spinFactor);
 	}
 
 	/// <summary>
