@@ -38,27 +38,27 @@ public class Football : MonoBehaviour
     float timeToCompleteCurve;
 
     private void Start() {
-        rBody.maxAngularVelocity = GameManager.Instance.GetSkillzRandomNumberBetween(7, 13); ;
+        rBody.maxAngularVelocity = GameManager.Instance.GetSkillzRandomNumberBetween(7, 13);
     }
 
     private void OnTriggerEnter(Collider other) {
         // isGoal makes the goal effects and event fire once per ball, even on repeated trigger
         // entries.
-        if (!isGoal && other.gameObject.CompareTag("Goal")) {
+        if (!isGoal && other.gameObject.CompareTag(Constants.TAG_GOAL)) {
             isGoal = true;
             Vector3 pos = GetGoalPosition();
             EmitGoalParticle(pos);
             EventManager.RaiseOnGoal(pos);
         }
-        else if (!isCollided && other.gameObject.CompareTag("PointRing")) {
+        else if (!isCollided && other.gameObject.CompareTag(Constants.TAG_POINT_RING)) {
             other.gameObject.GetComponent<PointRing>().OnPointRingHit();
-            EventManager_onPointRingTrigger();
+            OnPointRingTrigger();
         }
     }
 
     private void OnCollisionEnter(Collision collision) {
         switch (collision.gameObject.tag) {
-            case "Env":
+            case Constants.TAG_ENVIRONMENT:
                 // The ground sound plays on every Env contact. The hit event and the timed destroy
                 // happen only on the first collision.
                 SoundManager.Instance.PlayBallHitGroundSound();
@@ -69,7 +69,7 @@ public class Football : MonoBehaviour
                     Destroy(gameObject, 3f);
                 }
                 break;
-            case "Net":
+            case Constants.TAG_NET:
                 if (!isCollided) {
                     // Keeps a quarter of the speed, so the ball drops instead of bouncing back
                     // out.
@@ -82,7 +82,7 @@ public class Football : MonoBehaviour
                     Destroy(gameObject, 3.0f);
                 }
                 break;
-            case "Goalkeeper":
+            case Constants.TAG_GOALKEEPER:
                 if (!isCollided) {
                     FXManager.Instance.ShowWrongSign(transform.position);
 
@@ -98,7 +98,7 @@ public class Football : MonoBehaviour
                     Destroy(gameObject, 3.0f);
                 }
                 break;
-            case "Obstacle":
+            case Constants.TAG_OBSTACLE:
                 if (!isCollided) {
 
                     EventManager.RaiseOnBallHit();
@@ -194,7 +194,7 @@ public class Football : MonoBehaviour
         Destroy(this.gameObject);
     }
 
-    void EventManager_onPointRingTrigger() {
+    void OnPointRingTrigger() {
         psTrail.startColor = pointRingHitColor;
     }
 
@@ -217,11 +217,11 @@ public class Football : MonoBehaviour
         Vector3 temp = transform.position;
         Vector3 direction = (rBody.velocity * -1).normalized;
         float goalZ = GoalPostRef.Instance.transformGoalPostMiddle.position.z;
-        int no = 0;
+        int steps = 0;
 
-        while (temp.z > goalZ && no < 10) {
+        while (temp.z > goalZ && steps < 10) {
             temp += (direction * 0.2f);
-            no++;
+            steps++;
         }
         if (temp.z > goalZ) {
             temp = transform.position;

@@ -140,64 +140,64 @@ public class GameManager : MonoBehaviour
                 // Required keys are cast to string and parsed directly. A missing key or
                 // non-numeric value throws here, part way through applying the rules. Only the
                 // keys read into locals below are checked for empty.
-                SetMatchLength(int.Parse((string)config["Match_Length"]));
+                SetMatchLength(int.Parse((string)config[Constants.Match_Length]));
 
-                SetStationaryTargetStatus(GetStatus(int.Parse((string)config["Stationary_Target"])));
-                SetCornerTargetStatus(GetStatus(int.Parse((string)config["Corner_Target"])));
+                SetStationaryTargetStatus(GetStatus(int.Parse((string)config[Constants.Stationary_Target])));
+                SetCornerTargetStatus(GetStatus(int.Parse((string)config[Constants.Corner_Target])));
 
-                SetMovingTargetStatus(GetStatus(int.Parse((string)config["Moving_Target"])));
+                SetMovingTargetStatus(GetStatus(int.Parse((string)config[Constants.Moving_Target])));
 
                 // Movement directions are read only when moving targets are on; otherwise
                 // possibleMovementType stays empty.
-                if (GetStatus(int.Parse((string)config["Moving_Target"])))
+                if (GetStatus(int.Parse((string)config[Constants.Moving_Target])))
                 {
-                    SetMovingTargetHorizontalMovementStatus(GetStatus(int.Parse((string)config["Moving_Target_Horizontal"])));
-                    SetMovingTargetVerticleMovementStatus(GetStatus(int.Parse((string)config["Moving_Target_Vertical"])));
+                    SetMovingTargetHorizontalMovementStatus(GetStatus(int.Parse((string)config[Constants.Moving_Target_Horizontal])));
+                    SetMovingTargetVerticleMovementStatus(GetStatus(int.Parse((string)config[Constants.Moving_Target_Vertical])));
                 }
 
-                SetWindStatus(GetStatus(int.Parse((string)config["Wind"])));
+                SetWindStatus(GetStatus(int.Parse((string)config[Constants.Wind])));
 
                 // With wind off, min and max keep their previous values.
-                if (GetStatus(int.Parse((string)config["Wind"])))
+                if (GetStatus(int.Parse((string)config[Constants.Wind])))
                 {
-                    SetMinWind(int.Parse((string)config["Min_Wind"]));
-                    SetMaxWind(int.Parse((string)config["Max_Wind"]));
+                    SetMinWind(int.Parse((string)config[Constants.Min_Wind]));
+                    SetMaxWind(int.Parse((string)config[Constants.Max_Wind]));
                 }
 
-                SetObstacleStatus(GetStatus(int.Parse((string)config["Obstacles"])));
-                string obstaclePro = (string)config["Obstacles_Probability"];
+                SetObstacleStatus(GetStatus(int.Parse((string)config[Constants.Obstacles])));
+                string obstaclePro = (string)config[Constants.Obstacles_Probability];
                 if (!string.IsNullOrEmpty(obstaclePro))
                 {
                     SetObstacleProbability(float.Parse(obstaclePro));
                 }
 
-                SetTargets(int.Parse((string)config["Targets"]));
+                SetTargets(int.Parse((string)config[Constants.Targets]));
                 // The order is yellow, red, blue, corner, matching SetTargetPoints' parameters.
-                SetTargetPoints(int.Parse((string)config["Yellow_Target_Points"]), int.Parse((string)config["Red_Target_Points"]), int.Parse((string)config["Blue_Target_Points"]), int.Parse((string)config["Corner_Target_Points"]));
-                SetMovingTargetMultiplierPoints(float.Parse((string)config["Moving_Target_Mul"]));
+                SetTargetPoints(int.Parse((string)config[Constants.Yellow_Target_Points]), int.Parse((string)config[Constants.Red_Target_Points]), int.Parse((string)config[Constants.Blue_Target_Points]), int.Parse((string)config[Constants.Corner_Points]));
+                SetMovingTargetMultiplierPoints(float.Parse((string)config[Constants.Moving_Target_Multiplier]));
 
-                SetNumberOfStreaksToActivateBonusMode(int.Parse((string)config["Streak_Count"]));
-                SetTimeDurationOfBonusMode(int.Parse((string)config["Bonus_Mode_Duration"]));
+                SetNumberOfStreaksToActivateBonusMode(int.Parse((string)config[Constants.Streak_Count]));
+                SetTimeDurationOfBonusMode(int.Parse((string)config[Constants.Bonus_Mode_Duration]));
 
-                string pointRingState = (string)config["Is_Point_Ring_Generate"];
+                string pointRingState = (string)config[Constants.Is_Point_Ring_Generate];
                 if (!string.IsNullOrEmpty(pointRingState))
                 {
                     SetPointRingState(GetStatus(int.Parse(pointRingState)));
                 }
 
-                string pointRingMultiplier = (string)config["Point_Ring_Multiplier"];
+                string pointRingMultiplier = (string)config[Constants.Point_Ring_Multiplier];
                 if (!string.IsNullOrEmpty(pointRingMultiplier))
                 {
                     SetPointRingMultiplier(int.Parse(pointRingMultiplier));
                 }
 
-                string pointRingProbability = (string)config["Point_Ring_Probability"];
+                string pointRingProbability = (string)config[Constants.Point_Ring_Probability];
                 if (!string.IsNullOrEmpty(pointRingProbability))
                 {
                     SetPointRingProbability(float.Parse(pointRingProbability));
                 }
 
-                string pointRingProbabilityWhileObstacle = (string)config["Point_Ring_Probability_While_Obtacle"];
+                string pointRingProbabilityWhileObstacle = (string)config[Constants.Point_Ring_Probability_While_Obtacle];
                 if (!string.IsNullOrEmpty(pointRingProbabilityWhileObstacle))
                 {
                     SetPointRingProbabilityWhileObstacle(float.Parse(pointRingProbabilityWhileObstacle));
