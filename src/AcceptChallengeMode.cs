@@ -103,7 +103,7 @@ public class AcceptChallengeMode : MonoBehaviour, IGameMode
     {
         // Fraction of time left: 30 of 60 seconds gives 0.5. InverseLerp clamps to 0..1, and a
         // zero duration yields 0.
-        UIManager.Instance.gamePlayView.SetTimerImageFactor(Mathf.InverseLerp(0, (float)numberOfSecondsForChallange, (float)currentRemainingSeconds));
+        UIManager.Instance.gamePlayView.SetTimerImageFactor(Mathf.InverseLerp(0, numberOfSecondsForChallange, currentRemainingSeconds));
     }
 
     void OnHome()

@@ -51,10 +51,10 @@ public class EnvironmentManager : MonoBehaviour
 
     void SetTextures()
     {
-        foreach (MeshRenderer item in bannerMat)
+        foreach (MeshRenderer banner in bannerMat)
         {
-            foreach (Material itemm in item.materials)
-                itemm.mainTexture = selectedEnvironment.stadiumTexture;
+            foreach (Material material in banner.materials)
+                material.mainTexture = selectedEnvironment.stadiumTexture;
         }
         // stdMat is a shared material, so every renderer using it takes the new texture.
         stdMat.mainTexture = selectedEnvironment.stadiumTexture;

@@ -107,24 +107,24 @@ public class GoalKeeperAnimator : MonoBehaviour
 
     #region Predict
 
-    public void DoSimplePrediction(Vector3 d0, Vector3 u, float t, Vector3 a2)
+    public void DoSimplePrediction(Vector3 d0, Vector3 u, float t, Vector3 windDirection)
     {
 
-        // Acceleration is gravity plus a2 scaled by the wind. The position is d0 + u·t + a·t²/2.
-        var a = Physics.gravity + a2 * WindManager.Instance.wind;
+        // Acceleration is gravity plus windDirection scaled by the wind. The position is d0 + u·t + a·t²/2.
+        var a = Physics.gravity + windDirection * WindManager.Instance.wind;
 
         Vector3 final = d0 + u * t + a * t * t * 0.5f;
         transformPrediction.position = final;
         print("Done Pridiction");
     }
 
-    public void DoPrediction(Vector3 d0, Vector3 u, float t, Vector3 a2, int callCount = 0)
+    public void DoPrediction(Vector3 d0, Vector3 u, float t, Vector3 windDirection, int callCount = 0)
     {
         // Stops after 100 steps, so a z range the trajectory never enters cannot recurse without
         // end.
         if (callCount > 100) { Debug.Log("callCount"); return; }
 
-        var a = Physics.gravity + a2 * WindManager.Instance.wind;
+        var a = Physics.gravity + windDirection * WindManager.Instance.wind;
 
         Vector3 final = d0 + u * t + a * t * t * 0.5f;
         // Moves t by 0.02 s per step until z falls inside minMaxRangeZ: earlier when past the max,
@@ -132,13 +132,13 @@ public class GoalKeeperAnimator : MonoBehaviour
         if (final.z > minMaxRangeZ.y)
         {
             transformPrediction.position = final;
-            DoPrediction(d0, u, t - 0.02f, a2, callCount + 1);
+            DoPrediction(d0, u, t - 0.02f, windDirection, callCount + 1);
 
         }
         else if (final.z < minMaxRangeZ.x)
         {
             transformPrediction.position = final;
-            DoPrediction(d0, u, t + 0.02f, a2, callCount + 1);
+            DoPrediction(d0, u, t + 0.02f, windDirection, callCount + 1);
         }
         else
         {

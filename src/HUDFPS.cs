@@ -37,8 +37,7 @@ public class HUDFPS : MonoBehaviour
         if (timeleft <= 0.0)
         {
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            fpsText.text = format;
+            fpsText.text = System.String.Format("{0:F2} FPS", fps);
 
             if (fps < 10)
                 fpsText.color = Color.red;

@@ -33,7 +33,6 @@ public class PlayerDataManager : MonoBehaviour
 
     public void SavePlayerData()
     {
-        string PD = JsonUtility.ToJson(this.playerData);
-        PlayerPrefs.SetString("PD", PD);
+        PlayerPrefs.SetString("PD", JsonUtility.ToJson(this.playerData));
     }
 }

@@ -277,7 +277,7 @@ public class ScoreManager : MonoBehaviour
         // totalMultiplierPoints.
         AddScoreToTotalPoints(basePoints + fireballPoints + multiplierPoints);
 
-        IncreasePerfectHitScoreIncrease();
+        IncreasePerfectHitScoreStreak();
 
         return (fireballPoints + basePoints + multiplierPoints).ToString() + GetAdditionalString(targetType);
     }
@@ -373,7 +373,7 @@ public class ScoreManager : MonoBehaviour
         AddScoreToBasePoints(basePoints);
         AddScoreToStreakPoints(fireballPoints);
         AddScoreToTotalPoints(basePoints + fireballPoints + multiplierPoints);
-        IncreasePerfectHitScoreIncrease();
+        IncreasePerfectHitScoreStreak();
         return (fireballPoints + basePoints + multiplierPoints).ToString();
     }
     private string OnShotHit_None()
@@ -415,7 +415,7 @@ public class ScoreManager : MonoBehaviour
     /// Skipped while fireball mode is on or outside GAME_PLAY. The counter stops at numberOfStreak,
     /// and reaching it switches fireball mode on.
     /// </summary>
-    private void IncreasePerfectHitScoreIncrease()
+    private void IncreasePerfectHitScoreStreak()
     {
         if (FireballMode.Instance.IsFireballModeOn() || GameManager.Instance.gameState != GameState.GAME_PLAY)
             return;

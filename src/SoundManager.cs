@@ -296,7 +296,7 @@ public class SoundManager : MonoBehaviour
     public void LoadSoundData()
     {
 
-        var soundData = new SoundData();
+        SoundData soundData;
         string data = PlayerPrefs.GetString("SoundData", string.Empty);
         
         if (string.IsNullOrEmpty(data))

@@ -43,12 +43,12 @@ public class TargetGenerator : MonoBehaviour
 
     private void OnEnable()
     {
-        EventManager.onGameEnd += DestroyLastTarget;
+        EventManager.onGameEnd += DestroyAllTargets;
     }
 
     private void OnDisable()
     {
-        EventManager.onGameEnd -= DestroyLastTarget;
+        EventManager.onGameEnd -= DestroyAllTargets;
     }
 
     /// <summary>
@@ -173,14 +173,13 @@ public class TargetGenerator : MonoBehaviour
         {
             region.Disable();
         }
-        DestroyLastTarget();
+        DestroyAllTargets();
     }
 
     /// <summary>
-    /// Destroys every live target, not only the last one. The list is cleared at once even though
-    /// Unity removes the objects at the end of the frame.
+    /// The list is cleared at once even though Unity removes the objects at the end of the frame.
     /// </summary>
-    public void DestroyLastTarget()
+    public void DestroyAllTargets()
     {
         foreach (var generatedTarget in generatedTargets)
         {
@@ -253,7 +252,7 @@ public class TargetGenerator : MonoBehaviour
         targetRegions[numberOfTargetsToBeGeneratedAtOnce - 1].rightMostPos.transform.position = new Vector3(xRangeOfGoalPos.y, yRangeOfGoalPos.y / 2, zPosOfGoal);
     }
 
-    private float MethfLerpWithNegativeNumbers(float v1, float v2, float ratio)
+    private float MathfLerpWithNegativeNumbers(float v1, float v2, float ratio)
     {
         if (v1 < 0)
         {
@@ -349,12 +348,10 @@ public class TargetGenerator : MonoBehaviour
             float rightLimitAdjusted = rightLimit.x - target.outerRadius;
             float verticalLimitsLowerValue = yRangeOfGoalPos.x + target.outerRadius;
             float verticalLimitsHigherValue = yRangeOfGoalPos.y - target.outerRadius;
-            // range2 is the full free width. The start draw then collapses to one end: with
+            // The target travels the full free width. The start draw then collapses to one end: with
             // adjusted limits 0 and 4 moving right, the target starts at 0 and ends at 4; moving
             // left, it starts at 4 and ends at 0.
             float distance = Mathf.Abs(rightLimitAdjusted - leftLimitAdjusted);
-            float range = 0.3f * distance;
-            float range2 = distance;
 
             Vector3 dir = GetTargetDirection(MovementType.HORIZONTAL);
             if (dir == Vector3.right)
@@ -362,7 +359,7 @@ public class TargetGenerator : MonoBehaviour
                 target.motionInitialPosition = new Vector3(
                     GameManager.Instance.GetSkillzRandomNumberBetween(
                         leftLimitAdjusted,
-                        rightLimitAdjusted - range2),
+                        rightLimitAdjusted - distance),
                     GameManager.Instance.GetSkillzRandomNumberBetween(
                         verticalLimitsLowerValue,
                         verticalLimitsHigherValue),
@@ -372,7 +369,7 @@ public class TargetGenerator : MonoBehaviour
             {
                 target.motionInitialPosition = new Vector3(
                     GameManager.Instance.GetSkillzRandomNumberBetween(
-                        leftLimitAdjusted + range2,
+                        leftLimitAdjusted + distance,
                         rightLimitAdjusted),
                     GameManager.Instance.GetSkillzRandomNumberBetween(
                         verticalLimitsLowerValue,
@@ -390,7 +387,7 @@ public class TargetGenerator : MonoBehaviour
                 target.motionInitialPosition.x = xRangeOfGoalPos.y - target.outerRadius;
             }
             target.motionFinalPosition = target.motionInitialPosition +
-                                         dir * range2;
+                                         dir * distance;
             if (target.motionFinalPosition.x < xRangeOfGoalPos.x + target.outerRadius)
             {
                 target.motionFinalPosition.x = xRangeOfGoalPos.x + target.outerRadius;
@@ -409,8 +406,6 @@ public class TargetGenerator : MonoBehaviour
             float verticalLimitsHigherValue = yRangeOfGoalPos.y - target.outerRadius;
             // Vertical motion always spans the full inset height, bottom to top. No direction is
             // drawn.
-            float distance = Mathf.Abs(verticalLimitsHigherValue - verticalLimitsLowerValue);
-            float range = 0.3f * distance;
             float xPos = GameManager.Instance.GetSkillzRandomNumberBetween(leftLimitAdjusted, rightLimitAdjusted);
             target.motionInitialPosition = new Vector3(xPos, verticalLimitsLowerValue, zPosOfGoal);
             target.motionFinalPosition = new Vector3(

@@ -16,14 +16,12 @@ public class Utility : MonoBehaviour
     #region Public API
     public static string SerializeObject(object obj)
     {
-        string json = JsonUtility.ToJson(obj);
-        return json;
+        return JsonUtility.ToJson(obj);
     }
 
     public static T DeserializeObject<T>(string value)
     {
-        T ob = JsonUtility.FromJson<T>(value);
-        return ob;
+        return JsonUtility.FromJson<T>(value);
     }
     
 	/// <summary>

@@ -48,7 +48,7 @@ public class WindIndicatorUI : MonoBehaviour
         arrowParent.gameObject.SetActive(true);
         // Only the size of the wind is passed on. SetDirectionOfWind reads the sign again from
         // WindManager.
-        var value = GetSignedValue(WindManager.Instance.wind);
+        var value = GetAbsoluteValue(WindManager.Instance.wind);
         SetWind(value, value == 0);
     }
 
@@ -88,15 +88,14 @@ public class WindIndicatorUI : MonoBehaviour
             mphWindValueText.text = absoluteValue*5 + "  MPH";
 
             // run animation
-            StartCoroutine(animationTime);
+            StartWindAnimation(animationTime);
         }
     }
 
     /// <summary>
-    /// This overload takes a float and is separate from MonoBehaviour.StartCoroutine. It stops any
-    /// running sweep before starting a new one.
+    /// Stops any running sweep before starting a new one.
     /// </summary>
-    private void StartCoroutine(float animationTime)
+    private void StartWindAnimation(float animationTime)
     {
         if (windMovementCoroutine == null)
         {
@@ -111,7 +110,7 @@ public class WindIndicatorUI : MonoBehaviour
     }
 
 
-    private int GetSignedValue(int value)
+    private int GetAbsoluteValue(int value)
     {
         if (value >= 0)
         {

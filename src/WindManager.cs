@@ -8,7 +8,7 @@ public class WindManager : MonoBehaviour
     public int maxWind = 5;
 
     public bool IsTest;
-    public int textWind;
+    public int testWind;
 
     public bool isUseWind;
 
@@ -54,7 +54,7 @@ public class WindManager : MonoBehaviour
             }
             else
             {
-                wind = Mathf.Clamp(textWind, minWind, maxWind);
+                wind = Mathf.Clamp(testWind, minWind, maxWind);
             }
             windIndicatorUI.ShowWindIndicator();
         }
