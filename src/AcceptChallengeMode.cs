@@ -254,15 +254,15 @@ public class AcceptChallengeMode : MonoBehaviour, IGameMode
         // Goals landing after the timer stopped are ignored.
         if (isChallengeRunning)
         {
-            string pointAmt = TargetGenerator.instance.GetScore(goalPosition);
+            string scoreText = TargetGenerator.instance.GetScore(goalPosition);
 
 
             // Only goals that hit a target count. The score comes from ScoreManager's running
-            // total, so pointAmt is used only for the effect text.
+            // total, so scoreText is used only for the effect text.
             if (TargetGenerator.instance.hitTarget != null)
             {
                 int index = TargetGenerator.instance.hitTarget.GetTargetHitRegion();
-                FXManager.Instance.ShowScoreTextFX("+" + pointAmt, goalPosition, index);
+                FXManager.Instance.ShowScoreTextFX("+" + scoreText, goalPosition, index);
 
                 GameManager.Instance.gameInfo.score = ScoreManager.Instance.currentScoreInfo.totalPoints;
                 UIManager.Instance.gamePlayView.SetScore(GameManager.Instance.gameInfo.score.ToString());

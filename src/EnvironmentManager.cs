@@ -44,7 +44,7 @@ public class EnvironmentManager : MonoBehaviour
         selectedEnvironment = environments.Find(x => x.environmentType == environmentType);
 
         SetTextures();
-        SetCloudColors();
+        ShowClouds();
         SetSkyBox();
         SetPlayerLight();
     }
@@ -62,7 +62,7 @@ public class EnvironmentManager : MonoBehaviour
         stadiumMat.material.mainTexture = selectedEnvironment.stadiumTexture;
     }
 
-    void SetCloudColors()
+    void ShowClouds()
     {
         selectedEnvironment.cloudPS.gameObject.SetActive(true);
     }

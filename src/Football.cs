@@ -214,21 +214,21 @@ public class Football : MonoBehaviour
     /// don't reach it, the current position is used. z is then pinned to the plane.
     /// </summary>
     Vector3 GetGoalPosition() {
-        Vector3 temp = transform.position;
+        Vector3 goalPoint = transform.position;
         Vector3 direction = (rBody.velocity * -1).normalized;
         float goalZ = GoalPostRef.Instance.transformGoalPostMiddle.position.z;
         int steps = 0;
 
-        while (temp.z > goalZ && steps < 10) {
-            temp += (direction * 0.2f);
+        while (goalPoint.z > goalZ && steps < 10) {
+            goalPoint += (direction * 0.2f);
             steps++;
         }
-        if (temp.z > goalZ) {
-            temp = transform.position;
+        if (goalPoint.z > goalZ) {
+            goalPoint = transform.position;
         }
-        temp.z = goalZ;
+        goalPoint.z = goalZ;
 
-        return temp;
+        return goalPoint;
     }
 
     private void EmitGoalParticle(Vector3 pos) {

@@ -160,7 +160,7 @@ public class FootballShooter : MonoBehaviour
 	/// Pins every cloth vertex of the net whose max distance is not 50.
 	/// </summary>
 	[ContextMenu("Set")]
-	public void Set()
+	public void PinNetClothVertices()
 	{
 		Debug.Log("setttt");
 		// Cloth.coefficients hands back an array, so the edit only takes effect when it is

@@ -165,10 +165,10 @@ public class GameManager : MonoBehaviour
                 }
 
                 SetObstacleStatus(GetStatus(int.Parse((string)config[Constants.Obstacles])));
-                string obstaclePro = (string)config[Constants.Obstacles_Probability];
-                if (!string.IsNullOrEmpty(obstaclePro))
+                string obstacleProbability = (string)config[Constants.Obstacles_Probability];
+                if (!string.IsNullOrEmpty(obstacleProbability))
                 {
-                    SetObstacleProbability(float.Parse(obstaclePro));
+                    SetObstacleProbability(float.Parse(obstacleProbability));
                 }
 
                 SetTargets(int.Parse((string)config[Constants.Targets]));

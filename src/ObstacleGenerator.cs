@@ -43,7 +43,7 @@ public class ObstacleGenerator : MonoBehaviour
 
         if (canGenerateObstacles && prob <= obstacleGenerationProbability)
         {
-            BaseTarget target = TargetGenerator.instance.GetRandomTargetPos();
+            BaseTarget target = TargetGenerator.instance.GetPriorityTarget();
             Vector3 ballPosition = FootballShooter.Instance.currentFootball.transform.position;
 
             generatedObstacle = Instantiate(obstaclePrefab, transform);

@@ -109,7 +109,7 @@ public class PointRingManager : MonoBehaviour
     void SetPointRing(PointRing ring)
     {
         ring.Init();
-        BaseTarget target = TargetGenerator.instance.GetRandomTargetPos();
+        BaseTarget target = TargetGenerator.instance.GetPriorityTarget();
 
         // A ratio of 0.5 puts the ring midway from ball to target. The x value is then offset, and
         // y is replaced by an absolute height.

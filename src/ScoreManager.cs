@@ -114,7 +114,7 @@ public class ScoreManager : MonoBehaviour
     {
         Instance = this;
 
-        SetCurrentDateTimeIfNull();
+        ResetExpiredBestScores();
     }
     void OnEnable()
     {
@@ -214,7 +214,7 @@ public class ScoreManager : MonoBehaviour
     /// the stamp round-trips on any device culture. A missing or unparsable stamp is replaced and
     /// the best is kept.
     /// </summary>
-    private void SetCurrentDateTimeIfNull()
+    private void ResetExpiredBestScores()
     {
         DateTime outValue;
         if (DateTime.TryParse(BestScoreWeekDateTime, new System.Globalization.CultureInfo("en-US"), DateTimeStyles.None, out outValue))

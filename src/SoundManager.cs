@@ -287,8 +287,7 @@ public class SoundManager : MonoBehaviour
         soundData.isCrowdSoundOn = this.isCrowdSoundOn;
         soundData.isMusicOn = this.isMusicOn;
         soundData.isSoundFxOn = this.isSoundFxOn;
-        string data = JsonUtility.ToJson(soundData);
-        PlayerPrefs.SetString("SoundData", data);
+        PlayerPrefs.SetString("SoundData", JsonUtility.ToJson(soundData));
     }
     /// <summary>
     /// With no saved data, all three flags are on. Malformed JSON makes JsonUtility.FromJson throw.

@@ -56,7 +56,7 @@ public class TargetGenerator : MonoBehaviour
     /// Ties keep the earlier entry because the comparison is strict. An empty list throws, since it
     /// is indexed before the loop.
     /// </summary>
-    public BaseTarget GetRandomTargetPos()
+    public BaseTarget GetPriorityTarget()
     {
         var target = generatedTargets[GameManager.Instance.GetSkillzRandomNumberBetween(0,generatedTargets.Count)];
         int prio = -1;
@@ -497,7 +497,7 @@ public class TargetGenerator : MonoBehaviour
         target.motionFinalPosition = target.motionInitialPosition + direction * lengthOfMotion;
         target.timeToCompleteOneCycle = timeToCompleteCycle;
         target.Init();
-        generatedTarget = (target);
+        generatedTarget = target;
     }
 
     /// <summary>

@@ -104,7 +104,6 @@ public class WindIndicatorUI : MonoBehaviour
         else
         {
             StopCoroutine(windMovementCoroutine);
-            windMovementCoroutine = null;
             windMovementCoroutine = StartCoroutine(HorizontalMovementAnimation(animationTime));
         }
     }

@@ -200,7 +200,7 @@ public class RuleTestsShot : RuleTests
         Run("wait 3");
         Obstacle obstacle = Object.FindObjectsOfType<Obstacle>()[0];
         Vector3 ball = FootballShooter.Instance.currentFootball.transform.position;
-        Vector3 target = TargetGenerator.instance.GetRandomTargetPos().GetTargetPos();
+        Vector3 target = TargetGenerator.instance.GetPriorityTarget().GetTargetPos();
         Vector3 halfway = (ball + target) / 2f, toTarget = target - ball;
         halfway.y = toTarget.y = 0f;
         Assert.True(Vector3.Distance(halfway, obstacle.transform.position) < 1e-3f);
