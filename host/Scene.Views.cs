@@ -161,12 +161,13 @@ namespace Host
             return view;
         }
 
+        /// <summary>TopBarView writes the coins into textCoin and the player's name into textPlayerScore.</summary>
         static TopBarView BuildTopBar(Transform root)
         {
             TopBarView topBar = AddView<TopBarView>("TopBarView", root, true);
-            topBar.textPlayerName = AddText("PlayerName", topBar.transform);
+            topBar.textPlayerScore = AddText("PlayerName", topBar.transform);
             topBar.textCoin = AddText("Coins", topBar.transform);
-            topBar.imagePlayerPic = AddImage("PlayerPic", topBar.transform);
+            topBar.textPlayerPic = AddImage("PlayerPic", topBar.transform);
             AddButton("LogIn", topBar.transform, topBar.OnLogIn);
             return topBar;
         }

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 public class TopBarView : MonoBehaviour
 {
     public Text textCoin;
-    public Text textPlayerName;
-    public Image imagePlayerPic;
+    public Text textPlayerScore;
+    public Image textPlayerPic;
 
     void OnEnable()
     {
@@ -23,7 +23,7 @@ public class TopBarView : MonoBehaviour
         if (DataManager.Instance != null)
         {
             textCoin.text = DataManager.Instance.Coin.ToString();
-            textPlayerName.text = DataManager.Instance.PlayerName;
+            textPlayerScore.text = DataManager.Instance.PlayerName;
         }
         else
         {

@@ -8,7 +8,7 @@ public class WindManager : MonoBehaviour
     public int maxWind = 5;
 
     public bool IsTest;
-    public int testWind;
+    public int textWind;
 
     public bool isUseWind;
 
@@ -54,7 +54,7 @@ public class WindManager : MonoBehaviour
             }
             else
             {
-                wind = Mathf.Clamp(testWind, minWind, maxWind);
+                wind = Mathf.Clamp(textWind, minWind, maxWind);
             }
             windIndicatorUI.ShowWindIndicator();
         }
